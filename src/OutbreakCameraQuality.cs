@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class OutbreakCameraQuality : MonoBehaviour
+{
+	private void Awake()
+	{
+	}
+
+	private Camera cam;
+}

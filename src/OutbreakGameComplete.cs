@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class OutbreakGameComplete : MonoBehaviour
+{
+    private void Awake()
+    {
+        // The flag is saved even without Steam; only the stat needs Steam running.
+        PlayerPrefs.SetInt("GameComplete", 1);
+
+        SteamStatsAndAchievements stats = FindObjectOfType<SteamStatsAndAchievements>();
+        if(SteamManager.Initialized && stats != null)
+        {
+            stats.IncrementStat(1,1,true); //Outbreak win counter
+        }
+    }
+}

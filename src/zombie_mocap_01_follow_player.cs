@@ -1,0 +1,22 @@
+using UnityEngine;
+using Rewired;
+
+public class zombie_mocap_01_follow_player : MonoBehaviour
+{
+	public GameObject Player ;
+
+    public float cameraHeight = 10.0f;
+    public float cameraDistance = 5.0f;
+    // Update is called once per frame
+    void Update()
+    {
+        Vector3 vel = Player.transform.position;
+
+        Debug.Log( vel.x );
+        
+        vel.y = cameraHeight;
+        vel.x = cameraDistance + vel.x;
+        transform.position = vel;
+
+    }
+}
