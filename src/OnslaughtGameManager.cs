@@ -54,6 +54,7 @@ public class OnslaughtGameManager : MonoBehaviour
 
     OutbreakInspectManager inspectManager;
     OutbreakInventoryManager inventoryManager;
+    OutbreakGameStateManager gsm;
 
     void Awake()
     {
@@ -61,6 +62,7 @@ public class OnslaughtGameManager : MonoBehaviour
         uiManager = FindObjectOfType<OutbreakUIManager>();
         inspectManager = FindObjectOfType<OutbreakInspectManager>();
         inventoryManager = FindObjectOfType<OutbreakInventoryManager>();
+        gsm = FindObjectOfType<OutbreakGameStateManager>();
         // Points are found by tag and shuffled once per run. SpawnEnemy then walks them
         // round-robin from spawnPointIndex.
         enemySpawnPoints = GameObject.FindGameObjectsWithTag("Enemy Spawn");
@@ -257,6 +259,8 @@ public class OnslaughtGameManager : MonoBehaviour
          // This reduces to spawnCount - livingEnemies.Count. For example, 40 spawned with 6 alive
          // gives 34 killed.
          int killed = maxSpawns - (maxSpawns - (spawnCount - livingEnemies.Count()));
+        // The results page (OnslaughtEnd) reads the kills from the state manager.
+        gsm.gsm.enemiesKilled = killed;
         uiManager.ingameMenuManager.gameInfoText.text = "<color=orange>Onslaught Mode</color>\nEnemies Killed: " + killed + "/" + maxSpawns;
     }
 

@@ -12,13 +12,14 @@ public class OutbreakDoesSaveGameExist : MonoBehaviour
     private void Awake()
     {
         gsm = FindObjectOfType<OutbreakGameStateManager>();
-        // Checked once at Awake; a state manager must exist in the scene.
+        // Checked at Awake, then polled while enabled; a state manager must exist in the scene.
         button.interactable = gsm.DoesSaveGameExist();
     }
 
 
     private void OnEnable()
     {
+        StartCoroutine(SaveGamePoll());
     }
 
 

@@ -13,9 +13,11 @@ public class OutbreakFadeOutLight : MonoBehaviour
 
     IEnumerator FadeLight()
     {
-        // Polls every 0.01 seconds until the light's range or intensity reaches zero.
+        // Lowers the intensity a step every 0.01 seconds until the light's range or intensity
+        // reaches zero.
         while (light.range > 0f && light.intensity > 0f)
         {
+            light.intensity -= 0.01f;
             yield return new WaitForSeconds(0.01f);
         }
     }

@@ -155,7 +155,7 @@ public class OutbreakGameStateManager : MonoBehaviour
     {
         // Don't run in main menus
         if (SceneManager.GetActiveScene().name == "Initial" ||
-            SceneManager.GetActiveScene().name == "Title Screen")
+            SceneManager.GetActiveScene().name == "TitleScreen")
         {
             // Returning false leaves gsm unchanged.
             return false;
@@ -280,7 +280,7 @@ public class OutbreakGameStateManager : MonoBehaviour
     {
         // Don't run in main menus
         if (SceneManager.GetActiveScene().name == "Initial" ||
-            SceneManager.GetActiveScene().name == "Title Screen" ||
+            SceneManager.GetActiveScene().name == "TitleScreen" ||
             SceneManager.GetActiveScene().name == "Onslaught")
         {
             if (Debug.isDebugBuild)

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Keeps the storage item name label blank whenever a non-item button gains or loses selection.
 /// </summary>
-public class OutbreakInventoryNonSlot : MonoBehaviour, ISelectHandler
+public class OutbreakInventoryNonSlot : MonoBehaviour, ISelectHandler, IDeselectHandler
 {
 
     public OutbreakUIManager uiManager;

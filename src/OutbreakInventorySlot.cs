@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class OutbreakInventorySlot : MonoBehaviour, ISelectHandler
+public class OutbreakInventorySlot : MonoBehaviour, ISelectHandler, IDeselectHandler
 {
 
     public OutbreakUIManager uiManager;

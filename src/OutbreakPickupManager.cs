@@ -174,9 +174,14 @@ public class OutbreakPickupManager : MonoBehaviour
             OutbreakGameStateManager gsm = FindObjectOfType<OutbreakGameStateManager>();
             if(gsm != null)
             {
-                // Only names already listed in itemCapacityKey are updated; itemCapacityValue is
-                // matched to it by index.
-                if(gsm.gsm.itemCapacityKey.Contains(item.gameObject.name))
+                // A name not yet listed is added with its capacity; itemCapacityValue is matched to
+                // itemCapacityKey by index.
+                if(!gsm.gsm.itemCapacityKey.Contains(item.gameObject.name))
+                {
+                    gsm.gsm.itemCapacityKey.Add(item.gameObject.name);
+                    gsm.gsm.itemCapacityValue.Add(item.capacity);
+                }
+                else
                 {
                     int ind = gsm.gsm.itemCapacityKey.IndexOf(item.gameObject.name);
                     gsm.gsm.itemCapacityValue[ind] = item.capacity;

@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the engine afresh with its own data folder (PlayerPrefs and save.dat).</summary>
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Host.Reset();
+        Host.DataPath = Path.Combine(Path.GetTempPath(), "outbreak-tests", Guid.NewGuid().ToString("N"));
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        if (Directory.Exists(Host.DataPath)) Directory.Delete(Host.DataPath, true);
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+}
