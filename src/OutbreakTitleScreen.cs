@@ -473,7 +473,6 @@ public class OutbreakTitleScreen : MonoBehaviour
             {
                 currentResolution = 0;
             }
-            else
             {
                 if (resolutions[currentResolution].width != prevWidth || resolutions[currentResolution].height != prevHeight)
                 {

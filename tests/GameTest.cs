@@ -26,4 +26,25 @@ public abstract class GameTest : IDisposable
     {
         return UnityEngine.Object.FindObjectOfType<T>();
     }
+
+    protected static GameObject Obj(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    protected static OutbreakGameStateManager.GameStateManager State
+    {
+        get { return Find<OutbreakGameStateManager>().gsm; }
+    }
+
+    /// <summary>Boots, starts story mode from the title and skips the story into the gameplay scene.</summary>
+    protected static void StartStory()
+    {
+        Play.Boot();
+        Play.Click("Press Start Button", 3f);
+        Play.Click("Story Button");
+        Host.RunUntil(() => Play.Scene == "StoryStart", 10f);
+        Play.Press("Cancel");
+        Play.WaitForScene(Scenes.Gameplay);
+    }
 }
