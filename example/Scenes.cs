@@ -51,7 +51,12 @@ public static class Scenes
     static GameObject Make(string name, GameObject parent = null, bool active = true)
     {
         GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent.transform);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.rotation = parent.transform.rotation;
+        }
         if (!active) go.SetActive(false);
         return go;
     }
