@@ -49,7 +49,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public float minDistance = 1f;
         public float maxDistance = 500f;
-        public bool isPlaying;
         public readonly List<AudioClip> played = new List<AudioClip>();
 
         public float volume
@@ -60,13 +59,12 @@ namespace UnityEngine
 
         public void Play()
         {
-            isPlaying = true;
             played.Add(clip);
         }
 
+        // Nothing keeps sounding here, so there is nothing to cut off.
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip oneShot)
@@ -186,11 +184,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
     }
 
     public struct LayerMask

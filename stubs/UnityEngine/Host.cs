@@ -18,9 +18,6 @@ namespace UnityEngine
         /// <summary>Seconds of game time one frame lasts at timeScale 1.</summary>
         public static float FrameTime = 0.05f;
 
-        /// <summary>Prints Debug.Log lines when set.</summary>
-        public static bool Verbose;
-
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<string> OpenedUrls = new List<string>();
         public static readonly List<KeyValuePair<Rect, string>> GuiBoxes = new List<KeyValuePair<Rect, string>>();

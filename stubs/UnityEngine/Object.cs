@@ -281,11 +281,6 @@ namespace UnityEngine
             get { return parentValue; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return children[index];

@@ -28,9 +28,9 @@ namespace UnityEngine
             get { return false; }
         }
 
+        // The player log is not shown; errors are (LogError).
         public static void Log(object message)
         {
-            if (Host.Verbose) Console.WriteLine(message);
         }
 
         public static void LogError(object message)
