@@ -68,7 +68,8 @@ public class InventoryTests : GameTest
 
         int toggles = Ability<ToggleEquip>().timesStarted;
         Play.Press("Inventory");
-        UseSlot(0);
+        EventSystem.current.SetSelectedGameObject(Inv.inventorySlots[0].gameObject);
+        Play.Press("InventoryQuickUse", 0.2f);
         Assert.Equal(-1, Inv.equippedSlot);
         Play.Press("Back", 2f);
         Assert.Equal(toggles + 1, Ability<ToggleEquip>().timesStarted);
@@ -158,7 +159,9 @@ public class InventoryTests : GameTest
         Combine(1, 1);
         Assert.Equal(2, Inv.inventorySlots[1].type);
 
-        Combine(1, 2);
+        EventSystem.current.SetSelectedGameObject(Inv.inventorySlots[1].gameObject);
+        Play.Press("InventoryQuickCombine", 0.2f);
+        Select(2);
         Assert.Equal(13, Inv.inventorySlots[1].type);
         Assert.Equal(-1, Inv.inventorySlots[2].type);
         Combine(3, 1);

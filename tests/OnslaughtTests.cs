@@ -22,8 +22,7 @@ public class OnslaughtTests : GameTest
         Play.Boot();
         Play.Click("Press Start Button", 3f);
         Play.Click("Onslaught Button");
-        Host.RunUntil(() => Play.Scene == "Onslaught", 5f);
-        Host.Step();
+        Play.WaitForScene("Onslaught");
     }
 
     [Fact]
@@ -51,6 +50,18 @@ public class OnslaughtTests : GameTest
         }, 60f));
         Host.Run(1f);
         Assert.Contains("Kills: 3", Obj("Story Text").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void J20_DeathInOnslaughtSelectsRetryWhichRestartsOnslaught()
+    {
+        StartOnslaught();
+        Play.Gwen.GetComponent<CharacterHealth>().Damage(100f);
+        Host.Run(1f);
+        Assert.Equal(Obj("Retry Button"), UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Play.Click("Retry Button");
+        Play.WaitForScene("Onslaught");
+        Assert.Equal(100f, Play.Gwen.GetComponent<CharacterHealth>().HealthValue);
     }
 
     [Theory]

@@ -200,8 +200,9 @@ public class PlayerTests : GameTest
         StartStory();
         Use("Cruiser Trunk");
         Assert.True(UI.comboManager.isOpen);
-        foreach (int d in new[] { 1, 2, 3, 4 }) Play.Click("Combo " + d + " Button", 0.1f);
-        Host.Run(1f);
+        foreach (int d in new[] { 1, 2, 3 }) Play.Click("Combo " + d + " Button", 0.1f);
+        Assert.True(UI.comboManager.isOpen);
+        Play.Click("Combo 4 Button", 1f);
         Assert.False(UI.comboManager.isOpen);
         Assert.Equal("Incorrect code entered.", Said);
 
@@ -255,5 +256,12 @@ public class PlayerTests : GameTest
         Assert.Null(Obj("Camp Gate"));
         Assert.Contains("Camp Gate", State.forceDoorSolve);
         Assert.Equal(1, State.puzzlesSolved);
+
+        OutbreakDoor shed = new GameObject("Shed Door").AddComponent<OutbreakDoor>();
+        shed.objectsToActivate = new GameObject[0];
+        shed.objectsToDestroy = new GameObject[0];
+        Assert.True(shed.TryUnlock(17));
+        Host.Step();
+        Assert.Null(Obj("Shed Door"));
     }
 }
