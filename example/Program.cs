@@ -48,7 +48,7 @@ public static class Program
         Step("Read the police note");
         Use("Police Note");
         Show();
-        while (Play.Click("Next Page Button"))
+        for (int page = 0; page < 30 && Play.Click("Next Page Button"); page++)
             Show();
 
         Step("Pick up the handgun");

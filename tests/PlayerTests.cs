@@ -69,7 +69,7 @@ public class PlayerTests : GameTest
         Assert.Equal(sounds + 1, notes.audioSource.played.Count);
 
         int clicks = 0;
-        while (Play.Click("Next Page Button")) clicks++;
+        while (clicks < 30 && Play.Click("Next Page Button")) clicks++;
         Assert.Equal(notes.notes.items[1].Length, clicks);
         Assert.False(notes.isOpen);
         Assert.Equal(1f, Time.timeScale);

@@ -32,6 +32,16 @@ public class TitleTests : GameTest
     }
 
     [Fact]
+    public void J01_TheStateManagerLeavesTheTitleSceneAlone()
+    {
+        Play.Boot();
+        State.forceObjDestroy.Add("Copyright Text");
+        SceneManager.LoadScene("TitleScreen");
+        Host.Run(1f);
+        Assert.NotNull(Obj("Copyright Text"));
+    }
+
+    [Fact]
     public void J02_ChangeMenuSwapsRootsAndCamerasBehindAFadeAndRescalesTheCanvases()
     {
         Play.Boot();
