@@ -178,7 +178,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Writes and reads public and [SerializeField] fields, skipping [NonSerialized] ones.</summary>
+    /// <summary>Writes and reads public and [SerializeField] fields (values, strings, Lists and serializable
+    /// classes and structs), skipping [NonSerialized] ones.</summary>
     public static class JsonUtility
     {
         public static string ToJson(object obj)
@@ -202,13 +203,8 @@ namespace UnityEngine
 
         private static bool Supported(Type t)
         {
-            return t.IsPrimitive || t == typeof(string) || t.IsEnum || t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            return t.IsPrimitive || t == typeof(string) || t.IsEnum || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                 || (t.IsSerializable && t.Namespace != "System");
-        }
-
-        private static Type ElementType(Type t)
-        {
-            return t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
         }
 
         private static void Write(StringBuilder sb, object v, Type t)
@@ -218,7 +214,7 @@ namespace UnityEngine
             else if (t == typeof(float)) sb.Append(((float)v).ToString("R", CultureInfo.InvariantCulture));
             else if (t.IsEnum) sb.Append(Convert.ToInt64(v, CultureInfo.InvariantCulture));
             else if (t.IsPrimitive) sb.Append(Convert.ToString(v, CultureInfo.InvariantCulture));
-            else if (t.IsArray || t.IsGenericType)
+            else if (t.IsGenericType)
             {
                 sb.Append('[');
                 bool first = true;
@@ -226,7 +222,7 @@ namespace UnityEngine
                 {
                     if (!first) sb.Append(',');
                     first = false;
-                    Write(sb, item, ElementType(t));
+                    Write(sb, item, t.GetGenericArguments()[0]);
                 }
                 sb.Append(']');
             }
@@ -252,15 +248,11 @@ namespace UnityEngine
             if (t == typeof(float)) return e.GetSingle();
             if (t.IsEnum) return Enum.ToObject(t, e.GetInt64());
             if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t, CultureInfo.InvariantCulture);
-            if (t.IsArray || t.IsGenericType)
+            if (t.IsGenericType)
             {
-                Type et = ElementType(t);
-                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
-                foreach (JsonElement item in e.EnumerateArray()) list.Add(Read(item, et));
-                if (!t.IsArray) return list;
-                Array array = Array.CreateInstance(et, list.Count);
-                list.CopyTo(array, 0);
-                return array;
+                IList list = (IList)Activator.CreateInstance(t);
+                foreach (JsonElement item in e.EnumerateArray()) list.Add(Read(item, t.GetGenericArguments()[0]));
+                return list;
             }
             object obj = Activator.CreateInstance(t);
             foreach (FieldInfo f in Fields(t))
