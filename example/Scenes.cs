@@ -278,10 +278,6 @@ public static class Scenes
         laser.transform.localPosition = new Vector3(0.3f, 1.2f, 0.3f);
         laser.AddComponent<LineRenderer>();
         laser.AddComponent<OutbreakGunLaserSight>().gun = handgun;
-        GameObject flashlight = Make("Flashlight", gwen);
-        flashlight.AddComponent<Light>();
-        flashlight.AddComponent<VolumetricLightBeam>();
-        flashlight.AddComponent<OutbreakFlashlight>();
 
         Make("PlayerSpawn").transform.position = Vector3.zero;
         Make("PlayerSpawnFace").transform.position = new Vector3(0f, 0f, 5f);
@@ -313,6 +309,12 @@ public static class Scenes
 
         OutbreakUIManager ui = Menus(fader, gwen);
         health.onDeath.AddListener(ui.deathManager.OpenMenu);
+
+        // The flashlight reads the inventory's health on enable, so it wakes after the inventory.
+        GameObject flashlight = Make("Flashlight", gwen);
+        flashlight.AddComponent<Light>();
+        flashlight.AddComponent<VolumetricLightBeam>();
+        flashlight.AddComponent<OutbreakFlashlight>();
 
         Props();
         Helpers(gwen);

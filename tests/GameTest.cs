@@ -18,8 +18,10 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
         if (Directory.Exists(Host.DataPath)) Directory.Delete(Host.DataPath, true);
+        Assert.Empty(errors);
     }
 
     protected static T Find<T>() where T : UnityEngine.Object

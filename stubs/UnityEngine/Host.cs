@@ -23,15 +23,9 @@ namespace UnityEngine
         public static readonly List<KeyValuePair<Rect, string>> GuiBoxes = new List<KeyValuePair<Rect, string>>();
         public static bool QuitRequested;
 
-        private static string dataPath = Environment.GetEnvironmentVariable("OUTBREAK_DATA_PATH")
-            ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Outbreak");
-
         /// <summary>Application.persistentDataPath; the setting OUTBREAK_DATA_PATH points it elsewhere.</summary>
-        public static string DataPath
-        {
-            get { return dataPath; }
-            set { dataPath = value; }
-        }
+        public static string DataPath = Environment.GetEnvironmentVariable("OUTBREAK_DATA_PATH")
+            ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Outbreak");
 
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
