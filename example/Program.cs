@@ -10,11 +10,12 @@ public static class Program
     static void Step(string what)
     {
         Console.WriteLine();
-        Console.WriteLine("== " + what + "  [scene " + Play.Scene + "]");
+        Console.WriteLine("== " + what);
     }
 
     static void Show()
     {
+        Console.WriteLine("   [scene " + Play.Scene + "]");
         foreach (string text in Play.ScreenTexts()) Console.WriteLine("   | " + text);
     }
 
