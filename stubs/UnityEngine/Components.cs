@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        private const float fieldOfView = 60f;
 
         public float aspect
         {
@@ -182,7 +182,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
+        internal float distance;
         public Collider collider;
     }
 

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal const string KeptScene = "DontDestroyOnLoad";
 
         /// <summary>Seconds of game time one frame lasts at timeScale 1.</summary>
-        public static float FrameTime = 0.05f;
+        private const float FrameTime = 0.05f;
 
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<string> OpenedUrls = new List<string>();
