@@ -307,7 +307,7 @@ public static class Scenes
         GameObject ambience = Make("Ambience");
         ambience.AddComponent<OutbreakSetAmbience>().audioSource = MakeAudio(ambience, "Wind");
 
-        OutbreakUIManager ui = Menus(fader, gwen);
+        OutbreakUIManager ui = Menus(fader);
         health.onDeath.AddListener(ui.deathManager.OpenMenu);
 
         // The flashlight reads the inventory's health on enable, so it wakes after the inventory.
@@ -321,6 +321,7 @@ public static class Scenes
 
         if (onslaught)
         {
+            // Behind the camera and well off to its sides, where SpawnEnemy counts them as off screen.
             foreach (Vector3 p in new[] { new Vector3(30f, 20f, -20f), new Vector3(-30f, 20f, -20f), new Vector3(30f, -15f, -20f), new Vector3(-30f, -15f, -20f) })
             {
                 GameObject point = Make("Enemy Spawn Point");
@@ -334,7 +335,7 @@ public static class Scenes
         }
     }
 
-    static OutbreakUIManager Menus(OutbreakUIFader fader, GameObject gwen)
+    static OutbreakUIManager Menus(OutbreakUIFader fader)
     {
         GameObject uiObj = Make("UI Manager");
         OutbreakUIManager ui = uiObj.AddComponent<OutbreakUIManager>();
@@ -384,7 +385,7 @@ public static class Scenes
         MakeButton("Pause Controls Button", ingame.visibilityObj, "CONTROLS", controls.OpenMenu);
         MakeButton("Quit Game Button", ingame.visibilityObj, "QUIT GAME", ui.QuitGame);
 
-        Inventory(ui, uiObj, gwen);
+        Inventory(ui, uiObj);
 
         // Pickup prompt.
         ui.pickupSourceObj = Make("Pickup", uiObj);
@@ -439,7 +440,7 @@ public static class Scenes
         return ui;
     }
 
-    static void Inventory(OutbreakUIManager ui, GameObject uiObj, GameObject gwen)
+    static void Inventory(OutbreakUIManager ui, GameObject uiObj)
     {
         ui.inventorySourceObj = Make("Inventory", uiObj);
         OutbreakInventoryManager inv = ui.inventoryManager = ui.inventorySourceObj.AddComponent<OutbreakInventoryManager>();
