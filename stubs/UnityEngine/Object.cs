@@ -84,8 +84,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject copy = Host.Instantiate(original is Component c ? c.gameObject : (GameObject)original, position, rotation);
-            return original is Component oc ? copy.GetComponent(oc.GetType()) : copy;
+            return Host.Instantiate((GameObject)original, position, rotation);
         }
     }
 
@@ -143,11 +142,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(type.IsInstanceOfType);
         }
 
         public T GetComponentInChildren<T>()
