@@ -189,10 +189,10 @@ public class OutbreakGameStateManager : MonoBehaviour
         gsm.inventorySlots = new List<InventorySlotState>();
         gsm.storageInventorySlots = new List<InventorySlotState>();
 
-        // Always writes 15 slots. Indices at or above inventorySize are stored as empty; with
-        // inventorySize 4, slots 4 to 14 get type -1 and capacity 0. im.inventorySlots must hold
-        // at least that many entries below 15.
-        for (int i = 0; i < 15; ++i)
+        // Always writes 16 slots. Indices at or above inventorySize are stored as empty; with
+        // inventorySize 4, slots 4 to 15 get type -1 and capacity 0. im.inventorySlots must hold
+        // at least that many entries below 16.
+        for (int i = 0; i < 16; ++i)
         {
             InventorySlotState iss = new InventorySlotState();
             if (i >= gsm.inventorySize)

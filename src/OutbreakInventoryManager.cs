@@ -599,10 +599,11 @@ public class OutbreakInventoryManager : MonoBehaviour {
         }
         
         // Selection returns to the storage slot so the player can keep transferring from the same
-        // place.
+        // place. Selecting it again raises no OnSelect, so its label is set here.
         EventSystem.current.SetSelectedGameObject(storageInventorySlots[slotToUse].gameObject);
         currentSlot = -1;
         UpdateInventoryUI();
+        storageInventorySlots[slotToUse].OnSelect(null);
         return;
     }
 
@@ -670,9 +671,11 @@ public class OutbreakInventoryManager : MonoBehaviour {
             currentSlot = -1;
             return;
         }
-        // Any other selected object must have a name that parses as an integer. A non-numeric name
-        // throws a FormatException here.
-        int slot = System.Int32.Parse(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+        // Any other selected object must have a name that parses as an integer. A non-numeric name,
+        // such as a button's, is nothing valid and gives -1.
+        if (!System.Int32.TryParse(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name, out int slot)) {
+            slot = -1;
+        }
         if (slot >= 0 && slot <=15) {
             currentSlot = slot;
 

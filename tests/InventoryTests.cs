@@ -68,6 +68,9 @@ public class InventoryTests : GameTest
 
         int toggles = Ability<ToggleEquip>().timesStarted;
         Play.Press("Inventory");
+        Select(0);
+        Play.Press("InventoryQuickUse", 0.2f);
+        Assert.Equal(0, Inv.equippedSlot);
         EventSystem.current.SetSelectedGameObject(Inv.inventorySlots[0].gameObject);
         Play.Press("InventoryQuickUse", 0.2f);
         Assert.Equal(-1, Inv.equippedSlot);
@@ -257,6 +260,7 @@ public class InventoryTests : GameTest
         Assert.Equal("", Inv.storageItemNameText.text);
 
         Play.Click(Inv.storageInventorySlots[0].gameObject);
+        Assert.Equal("", Inv.storageItemNameText.text);
         Assert.Equal(30, Inv.GetAmountInInventory(1));
         Assert.Equal(-1, Inv.storageInventorySlots[0].type);
     }
@@ -294,7 +298,7 @@ public class InventoryTests : GameTest
         Assert.Equal("Highway", saved.spawnScene);
         Assert.Equal(new Vector3(75f, 0f, 4f), saved.spawnPoint);
         Assert.Equal(new Vector3(75f, 0f, 6f), saved.faceDir);
-        Assert.Equal(15, saved.inventorySlots.Count);
+        Assert.Equal(16, saved.inventorySlots.Count);
         Assert.Equal(63, saved.storageInventorySlots.Count);
         Assert.Contains("Floppy Disk Pickup", saved.forceObjDestroy);
         Assert.Equal(-1, saved.inventorySlots[0].type);
@@ -314,6 +318,9 @@ public class InventoryTests : GameTest
         int left;
         Inv.AddItemToStorage(2, 1, out left);
         Inv.equippedSlot = 0;
+        Inv.inventorySize = 16;
+        Inv.inventorySlots[15].type = 2;
+        Inv.inventorySlots[15].capacity = 1;
         State.forceObjDestroy.Add("Hope's Bag");
         State.forceComboLockSolve.Add("Cruiser Trunk");
         State.forceDoorSolve.Add("Camp Gate");
@@ -336,6 +343,7 @@ public class InventoryTests : GameTest
         Assert.Equal(12, Obj("Handgun Ammo Box").GetComponent<OutbreakItem>().capacity);
         Assert.Equal(0, Inv.inventorySlots[0].type);
         Assert.Equal(30, Inv.inventorySlots[1].capacity);
+        Assert.Equal(2, Inv.inventorySlots[15].type);
         Assert.Equal(2, Inv.storageInventorySlots[0].type);
         Assert.Equal(0, Inv.equippedSlot);
         Assert.Equal(1, Ability<EquipUnequip>().itemSetIndex);
