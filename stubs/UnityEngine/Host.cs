@@ -361,7 +361,6 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public IEnumerator body;
-            public Coroutine handle;
             public int readyFrame;
             public float readyTime;
             public bool waitsForEnd;
@@ -375,10 +374,10 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var r = new Routine { owner = owner, body = body, handle = new Coroutine() };
+            var r = new Routine { owner = owner, body = body };
             routines.Add(r);
             Advance(r);
-            return r.handle;
+            return new Coroutine();
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
