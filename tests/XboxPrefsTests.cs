@@ -42,5 +42,8 @@ public class XboxPrefsTests : GameTest
         Assert.Equal(2f, copy.spawnPoint.y);
         Assert.Equal(new[] { "Camp Gate" }, copy.forceDoorSolve);
         Assert.Equal(17, copy.inventorySlots[0].type);
+
+        byte[] other = XBStorageRW.ObjectToByteArray(new System.Collections.Generic.List<double> { 1.5 });
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => XboxOnePlayerPrefs.LoadOTNCGame(other, null));
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Rewired;
@@ -7,6 +8,31 @@ using Rewired;
 
 namespace Assets
 {
+    /// <summary>
+    /// Lets the BinaryFormatter build only the types a saved GameStateManager is made of, so
+    /// altered save bytes cannot make it create any other object.
+    /// </summary>
+    public class SaveGameBinder : SerializationBinder
+    {
+        private static readonly Type[] allowedTypes =
+        {
+            typeof(OutbreakGameStateManager.GameStateManager), typeof(OutbreakGameStateManager.InventorySlotState),
+            typeof(System.Collections.Generic.List<OutbreakGameStateManager.InventorySlotState>), typeof(OutbreakGameStateManager.InventorySlotState[]),
+            typeof(System.Collections.Generic.List<string>), typeof(System.Collections.Generic.List<int>),
+            typeof(System.Collections.Generic.List<float>), typeof(System.Collections.Generic.List<bool>), typeof(Vector3)
+        };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (Array.IndexOf(allowedTypes, type) < 0)
+            {
+                throw new SerializationException("Not part of a saved game: " + typeName);
+            }
+            return type;
+        }
+    }
+
     public class XBStorageRW
     {
         public XBLiveServices xbl;
@@ -36,6 +62,7 @@ namespace Assets
             using (var memStream = new MemoryStream())
             {
                 var binForm = new BinaryFormatter();
+                binForm.Binder = new SaveGameBinder();
                 memStream.Write(arrBytes, 0, arrBytes.Length);
                 memStream.Seek(0, SeekOrigin.Begin);
                 var obj = binForm.Deserialize(memStream);
