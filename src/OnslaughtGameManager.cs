@@ -363,7 +363,7 @@ public class OnslaughtGameManager : MonoBehaviour
 
 
             // is off screen?
-            if ((screenPos.x < 0 || screenPos.x > 1) && (screenPos.y < 0 || screenPos.y > 1) && screenPos.z < 0)
+            if ((screenPos.x < 0 || screenPos.x > 1) || (screenPos.y < 0 || screenPos.y > 1) || screenPos.z < 0)
             {
                 // collision sphere check - is anyone too close?
                 int layerMask = 1 << LayerMask.NameToLayer("Character");

@@ -116,5 +116,11 @@ public class OnslaughtTests : GameTest
         Manager.SpawnEnemy();
         Host.Step();
         Assert.Equal(new Vector3(30f, 20f, -20f), Spawned().Single().transform.position);
+
+        // In front of the camera but off to its side only.
+        foreach (GameObject p in points) p.transform.position = new Vector3(60f, 1f, 20f);
+        Manager.SpawnEnemy();
+        Host.Step();
+        Assert.Equal(new Vector3(60f, 1f, 20f), Spawned().Last().transform.position);
     }
 }
