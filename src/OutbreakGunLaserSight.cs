@@ -197,9 +197,9 @@ public class OutbreakGunLaserSight : MonoBehaviour {
         else if (laserEffect == 3)
         {
             startColor = Color.yellow;
-            startColor = new Color(startColor.r, startColor.g, startColor.b, 0.1f);
+            startColor = new Color(startColor.r, startColor.g, startColor.b, 0.8f);
             endColor = Color.yellow;
-            endColor = new Color(endColor.r, endColor.g, endColor.b, 0.1f);
+            endColor = new Color(endColor.r, endColor.g, endColor.b, 0.8f);
             laserDotColorRenderer.material.color = new Color(endColor.r, endColor.g, endColor.b, 0.4f);
         }
     }

@@ -113,6 +113,11 @@ public class WorldTests : GameTest
             {
                 Assert.Equal(Color.yellow.g, laser.g, 3);
                 Assert.Equal(Color.yellow.g, beam.color.g, 3);
+                GameObject gun = GameObject.Find("Handgun");
+                gun.SetActive(false);
+                gun.SetActive(true);
+                Host.Step();
+                Assert.Equal(0.8f, GameObject.Find("Laser").GetComponent<LineRenderer>().startColor.a, 3);
             }
         }
         finally
