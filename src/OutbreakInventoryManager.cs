@@ -738,9 +738,12 @@ public class OutbreakInventoryManager : MonoBehaviour {
         {
             Debug.Log("Discarded " + ii.IdToName(type) + " with capacity " + capacity + " at slot " + currentSlot);
         }
-        // This clears the slot but does not reset equippedSlot, so discarding the equipped item
-        // leaves equippedSlot pointing at an empty slot.
+        // Discarding the equipped item also unequips it, so the character puts it away on close.
         RemoveItemAtSlotID(currentSlot);
+        if (currentSlot == equippedSlot)
+        {
+            equippedSlot = -1;
+        }
         if (currentSlot >= 0 && currentSlot <= 15)
         {
             EventSystem.current.SetSelectedGameObject(inventorySlots[currentSlot].gameObject);
@@ -1443,6 +1446,12 @@ public class OutbreakInventoryManager : MonoBehaviour {
                     {
                         equippedSlot = -1;
                     }
+                    // The request is met once nothing remains, even when this was the last slot.
+                    if (remainingAmount == 0)
+                    {
+                        UpdateInventoryUI();
+                        return true;
+                    }
                 }
                 else
                 {
@@ -1463,8 +1472,8 @@ public class OutbreakInventoryManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Storage counterpart of RemoveFromInventory. The check against equippedSlot compares a
-    /// storage index with an inventory index.
+    /// Storage counterpart of RemoveFromInventory. The equipped item is never in storage, so
+    /// equippedSlot is left alone.
     /// </summary>
     public bool RemoveFromStorage(int type, int amount, out int amountRemoved)
     {
@@ -1496,9 +1505,10 @@ public class OutbreakInventoryManager : MonoBehaviour {
                 if (ii.ShouldRemoveItemAtZeroCapacity(type))
                 {
                     storageInventorySlots[index].type = -1;
-                    if (index == equippedSlot)
+                    if (remainingAmount == 0)
                     {
-                        equippedSlot = -1;
+                        UpdateInventoryUI();
+                        return true;
                     }
                 }
                 else

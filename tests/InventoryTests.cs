@@ -138,6 +138,17 @@ public class InventoryTests : GameTest
         Assert.Equal(15, removed);
         Assert.Equal(0, Inv.inventorySlots[2].type);
         Assert.False(Inv.RemoveFromInventory(3, 1, out removed));
+        Assert.True(Inv.RemoveFromInventory(1, 5, out removed));
+        Assert.Equal(-1, Inv.inventorySlots[1].type);
+
+        int left;
+        Inv.AddItemToStorage(10, 1, out left);
+        Inv.AddItemToStorage(10, 1, out left);
+        Inv.AddItemToStorage(2, 1, out left);
+        Inv.equippedSlot = 2;
+        Assert.True(Inv.RemoveFromStorage(2, 1, out removed));
+        Assert.Equal(-1, Inv.storageInventorySlots[2].type);
+        Assert.Equal(2, Inv.equippedSlot);
     }
 
     [Fact]
