@@ -300,7 +300,7 @@ public class OutbreakPlayer : MonoBehaviour
                         // the scene is restored.
                         if (inspectableObj.onlyDisplayOnce)
                         {
-                            if (!gsm.gsm.forceObjDestroy.Contains(inspectableObj.gameObject.name))
+                            if (gsm != null && !gsm.gsm.forceObjDestroy.Contains(inspectableObj.gameObject.name))
                             {
                                 gsm.gsm.forceObjDestroy.Add(inspectableObj.gameObject.name);
                                 if (Debug.isDebugBuild)
@@ -392,7 +392,7 @@ public class OutbreakPlayer : MonoBehaviour
                     }
                     if (inspectableObj.onlyDisplayOnce)
                     {
-                        if (!gsm.gsm.forceObjDestroy.Contains(inspectableObj.gameObject.name))
+                        if (gsm != null && !gsm.gsm.forceObjDestroy.Contains(inspectableObj.gameObject.name))
                         {
                             gsm.gsm.forceObjDestroy.Add(inspectableObj.gameObject.name);
                             if (Debug.isDebugBuild)

@@ -143,6 +143,17 @@ public class PlayerTests : GameTest
 
         Use("Exit Gate");
         Assert.True(Host.RunUntil(() => Play.Scene == "StoryEnd", 5f));
+
+        // A scene without a game state manager still shows it once.
+        UnityEngine.Object.Destroy(Find<OutbreakGameStateManager>().gameObject);
+        Host.Step();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.Gameplay);
+        Host.Run(1f);
+        Play.Gwen.transform.position = Obj("Roadside Warning").transform.position;
+        Host.Run(1f);
+        Assert.Null(Obj("Roadside Warning"));
+        Use("Hope's Bag");
+        Assert.Null(Obj("Hope's Bag"));
     }
 
     [Fact]
