@@ -34,8 +34,8 @@ public class OutbreakMusicManager : MonoBehaviour
             return;
         }
 
-        // Asking for the track that is already playing does nothing, so repeated triggers do not
-        // restart it.
+        // Asking for the track that is already playing, or already being switched to, does
+        // nothing, so repeated triggers do not restart it.
         if (currentTrack == track)
         {
             return;
@@ -62,6 +62,9 @@ public class OutbreakMusicManager : MonoBehaviour
     {
         float timeScale = 0.3f;
         switchingTracks = true;
+        // currentTrack names the track being switched to from the start of the fade, so asking for
+        // the old track during the fade-out switches back to it.
+        currentTrack = track;
 
         // The volume is clamped at 0 and 1 by AudioSource, so both loops end once they reach the
         // limit.
@@ -76,9 +79,6 @@ public class OutbreakMusicManager : MonoBehaviour
         // has already stopped.
         audioSource.clip = music[track];
         audioSource.Play();
-        // currentTrack is set only after the clip swap, so a switch interrupted during the
-        // fade-out can go back to the same track.
-        currentTrack = track;
 
         while (audioSource.volume < 1)
         {

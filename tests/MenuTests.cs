@@ -181,6 +181,13 @@ public class MenuTests : GameTest
         Host.Run(5f);
         Assert.Equal("Action Theme", music.clip.name);
         Assert.Equal(1f, music.volume);
+
+        // Asking for the playing track again while a switch is still fading out keeps it.
+        Find<OutbreakMusicManager>().SwitchTrack(0);
+        Host.Run(1f);
+        Find<OutbreakMusicManager>().SwitchTrack(1);
+        Host.Run(10f);
+        Assert.Equal("Action Theme", music.clip.name);
     }
 
     [Fact]
