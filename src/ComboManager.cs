@@ -63,9 +63,9 @@ public class ComboManager : MonoBehaviour {
     /// menu paused.
     /// </summary>
     private IEnumerator CloseMenuCoroutine() {
-        yield return new WaitForEndOfFrame();
-        yield return new WaitForEndOfFrame();
         closeMenuCoroutineIsRunning = true;
+        yield return new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
         bool silentClose = false;
         if (!isOpen) {
             silentClose = true;

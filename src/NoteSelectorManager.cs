@@ -116,12 +116,12 @@ public class NoteSelectorManager : MonoBehaviour
 
     IEnumerator CloseMenuCoroutine()
     {
+        closeMenuCoroutineIsRunning = true;
         // Closing waits two end-of-frames. OpenNoteProcess waits four, so this close and its
         // unpause finish before the note opens.
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        closeMenuCoroutineIsRunning = true;
         bool skipPause = false;
         // If the menu was already shut, the sound and the unpause are skipped so play isn't
         // unpaused twice.

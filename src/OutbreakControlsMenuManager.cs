@@ -70,9 +70,9 @@ public class OutbreakControlsMenuManager : MonoBehaviour
 
     IEnumerator CloseMenuCoroutine()
     {
-        yield return new WaitForEndOfFrame();
-        yield return new WaitForEndOfFrame();
         closeMenuCoroutineIsRunning = true;
+        yield return new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
 
         bool ignoreFX = false;
         // If this menu was never opened, closing is silent: no sound, no fade, and the game is not

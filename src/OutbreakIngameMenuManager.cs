@@ -119,10 +119,10 @@ public class OutbreakIngameMenuManager : MonoBehaviour
     /// </summary>
     IEnumerator CloseMenuCoroutine()
     {
+        closeMenuCoroutineIsRunning = true;
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        closeMenuCoroutineIsRunning = true;
         bool dontPlaySound = false;
 
         // When the menu was already closed, this still hides the panel and disables the cursor,

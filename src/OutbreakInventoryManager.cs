@@ -272,11 +272,9 @@ public class OutbreakInventoryManager : MonoBehaviour {
     /// </summary>
     IEnumerator CloseMenuCoroutine()
     {
-        yield return new WaitForEndOfFrame();
-        yield return new WaitForEndOfFrame();
-        // The running flag is set only after the first two yields. A second CloseMenu call during
-        // those frames would therefore start a second coroutine.
         closeMenuCoroutineIsRunning = true;
+        yield return new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
         bool ignoreFX = false;
     
         // If the menu is already closed, the coroutine still resets state but skips the sound, the

@@ -370,12 +370,10 @@ public class OutbreakNoteManager : MonoBehaviour
     /// </summary>
     IEnumerator CloseMenuCoroutine()
     {
+        closeMenuCoroutineIsRunning = true;
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        // The flag is set only after the two-frame wait, so CloseMenu calls made during that wait
-        // can still start another coroutine.
-        closeMenuCoroutineIsRunning = true;
         bool justOpened = false;
 
         // If the menu is no longer open, the close sound and unpause are skipped, so the game is

@@ -86,11 +86,10 @@ public class OutbreakPickupManager : MonoBehaviour
 
     IEnumerator CloseMenuCoroutine()
     {
+        closeMenuCoroutineIsRunning = true;
         // Clearing waits two end-of-frames before the pending item is reset.
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-
-        closeMenuCoroutineIsRunning = true;
 
         bool isForceClose = false;
 
@@ -121,6 +120,11 @@ public class OutbreakPickupManager : MonoBehaviour
 
     public void Accept()
     {
+        // A second press while the close is pending would take the same item again.
+        if (closeMenuCoroutineIsRunning)
+        {
+            return;
+        }
         if (type == 15)
         {
             // Sizes up to 14 grow by 2, so 14 becomes 16; at 15 or more only the message is shown.
