@@ -23,6 +23,8 @@ public class OutbreakFlashlight : MonoBehaviour
 
     void Start()
     {
+        // OnEnable already ran this once on the first enable; stopping its loop keeps one running.
+        StopAllCoroutines();
         bool hasDlc = false;
         // Any exception from the Steam check is treated as not owning the content.
         try

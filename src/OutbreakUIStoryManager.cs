@@ -180,6 +180,7 @@ public class OutbreakUIStoryManager : MonoBehaviour
 		else
 		{
 			uiFader.LoadLevel(sceneOnEnd, false);
+			yield break;
 		}
 
 		//set initial story part
