@@ -81,83 +81,83 @@ public class OnslaughtGameManager : MonoBehaviour
         if (SceneManager.GetActiveScene().name == "Onslaught")
         {
             // Defaults to 1 when unset. Level 3 gives a lean kit, 4 a large one, and any other
-            // value the standard kit. The idx result is not used.
+            // value the standard kit. The amount not distributed is not used.
             int difficulty = PlayerPrefs.GetInt("DifficultyLevel", 1);
 
-            int idx = 0;
+            int amountNotDistributed = 0;
 
             if(difficulty == 3)
             {
-                inventoryManager.AddItemToInventory(0, 15, out idx);
+                inventoryManager.AddItemToInventory(0, 15, out amountNotDistributed);
 
-                inventoryManager.AddItemToInventory(9, 1, out idx);
+                inventoryManager.AddItemToInventory(9, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(11, 1, out idx);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
             }
             else if(difficulty == 4)
             {
                 // Set before the adds below, so they run against the larger inventory.
                 inventoryManager.inventorySize = 14;
 
-                inventoryManager.AddItemToInventory(0, 15, out idx);
-                inventoryManager.AddItemToInventory(1, 30, out idx);
-                inventoryManager.AddItemToInventory(1, 30, out idx);
-                inventoryManager.AddItemToInventory(1, 30, out idx);
+                inventoryManager.AddItemToInventory(0, 15, out amountNotDistributed);
+                inventoryManager.AddItemToInventory(1, 30, out amountNotDistributed);
+                inventoryManager.AddItemToInventory(1, 30, out amountNotDistributed);
+                inventoryManager.AddItemToInventory(1, 30, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(1, 30, out idx);
-                inventoryManager.AddItemToStorage(1, 30, out idx);
+                inventoryManager.AddItemToStorage(1, 30, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(1, 30, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(4, 12, out idx);
-                inventoryManager.AddItemToStorage(4, 12, out idx);
+                inventoryManager.AddItemToStorage(4, 12, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(4, 12, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(6, 60, out idx);
-                inventoryManager.AddItemToStorage(6, 60, out idx);
+                inventoryManager.AddItemToStorage(6, 60, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(6, 60, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(8, 6, out idx);
-                inventoryManager.AddItemToStorage(8, 6, out idx);
+                inventoryManager.AddItemToStorage(8, 6, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(8, 6, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(19, 6, out idx);
-                inventoryManager.AddItemToStorage(19, 6, out idx);
-                inventoryManager.AddItemToStorage(19, 6, out idx);
-                inventoryManager.AddItemToStorage(19, 6, out idx);
+                inventoryManager.AddItemToStorage(19, 6, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(19, 6, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(19, 6, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(19, 6, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(2, 1, out idx);
-                inventoryManager.AddItemToStorage(2, 1, out idx);
-                inventoryManager.AddItemToStorage(2, 1, out idx);
-                inventoryManager.AddItemToStorage(2, 1, out idx);
-                inventoryManager.AddItemToStorage(2, 1, out idx);
+                inventoryManager.AddItemToStorage(2, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(2, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(2, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(2, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(2, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(10, 1, out idx);
-                inventoryManager.AddItemToStorage(10, 1, out idx);
-                inventoryManager.AddItemToStorage(10, 1, out idx);
-                inventoryManager.AddItemToStorage(10, 1, out idx);
-                inventoryManager.AddItemToStorage(10, 1, out idx);
+                inventoryManager.AddItemToStorage(10, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(10, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(10, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(10, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(10, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(11, 1, out idx);
-                inventoryManager.AddItemToStorage(11, 1, out idx);
-                inventoryManager.AddItemToStorage(11, 1, out idx);
-                inventoryManager.AddItemToStorage(11, 1, out idx);
-                inventoryManager.AddItemToStorage(11, 1, out idx);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(12, 1, out idx);
-                inventoryManager.AddItemToStorage(12, 1, out idx);
+                inventoryManager.AddItemToStorage(12, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(12, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(14, 1, out idx);
-                inventoryManager.AddItemToStorage(14, 1, out idx);
+                inventoryManager.AddItemToStorage(14, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(14, 1, out amountNotDistributed);
             }
             else
             {
-                inventoryManager.AddItemToInventory(0, 15, out idx);
+                inventoryManager.AddItemToInventory(0, 15, out amountNotDistributed);
 
 
-                inventoryManager.AddItemToInventory(1, 30, out idx);
+                inventoryManager.AddItemToInventory(1, 30, out amountNotDistributed);
 
-                inventoryManager.AddItemToInventory(9, 1, out idx);
+                inventoryManager.AddItemToInventory(9, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(2, 1, out idx);
+                inventoryManager.AddItemToStorage(2, 1, out amountNotDistributed);
 
-                inventoryManager.AddItemToStorage(10, 1, out idx);
-                inventoryManager.AddItemToStorage(11, 1, out idx);
+                inventoryManager.AddItemToStorage(10, 1, out amountNotDistributed);
+                inventoryManager.AddItemToStorage(11, 1, out amountNotDistributed);
             }
 
         }
@@ -189,7 +189,7 @@ public class OnslaughtGameManager : MonoBehaviour
 
             // The same thresholds as SpawnEnemy. With maxSpawns 100, spawns 0–30 use 4 waits of
             // 1–2 s (4–8 s), 31–60 use 3 (3–6 s), and the rest use 2 (2–4 s).
-            float spawnPct = (float)spawnCount / (float)maxSpawns;
+            float spawnPct = (float)spawnCount / maxSpawns;
 
             int waitCycles = 4;
 
@@ -256,9 +256,8 @@ public class OnslaughtGameManager : MonoBehaviour
             }
         }
 
-         // This reduces to spawnCount - livingEnemies.Count. For example, 40 spawned with 6 alive
-         // gives 34 killed.
-         int killed = maxSpawns - (maxSpawns - (spawnCount - livingEnemies.Count()));
+        // For example, 40 spawned with 6 alive gives 34 killed.
+        int killed = spawnCount - livingEnemies.Count;
         // The results page (OnslaughtEnd) reads the kills from the state manager.
         gsm.gsm.enemiesKilled = killed;
         uiManager.ingameMenuManager.gameInfoText.text = "<color=orange>Onslaught Mode</color>\nEnemies Killed: " + killed + "/" + maxSpawns;
@@ -266,7 +265,7 @@ public class OnslaughtGameManager : MonoBehaviour
 
     public void SpawnEnemy()
     {
-        float spawnPct = (float)spawnCount / (float)maxSpawns;
+        float spawnPct = (float)spawnCount / maxSpawns;
         
 
         if (Debug.isDebugBuild)
@@ -275,24 +274,24 @@ public class OnslaughtGameManager : MonoBehaviour
         }
 
         int[] enemies = null;
-        int intensityType = 0;
+        int intensityType = OnslaughtIntensity.Low;
 
         // The intensity comes from the spawns so far: 0.3 or less is low, 0.6 or less is medium,
         // and above that is high.
         if(spawnPct <= 0.3f)
         {
             enemies = lowIntensityEnemyTypes;
-            intensityType = 0;
+            intensityType = OnslaughtIntensity.Low;
         }
         else if(spawnPct <=  0.6f)
         {
             enemies = mediumIntensityEnemyTypes;
-            intensityType = 1;
+            intensityType = OnslaughtIntensity.Medium;
         }
         else
         {
             enemies = highIntensityEnemyTypes;
-            intensityType = 2;
+            intensityType = OnslaughtIntensity.High;
         }
 
 
@@ -302,52 +301,52 @@ public class OnslaughtGameManager : MonoBehaviour
         // Resources folder.
         string enemyname = "Zombie AC Seek";
 
-        if (pick == 0)
+        if (pick == EnemyTypes.BasicZombie)
         {
             enemyname = "Zombie AC Seek";
         }
-        else if (pick == 1)
+        else if (pick == EnemyTypes.BasicReptile)
         {
             enemyname = "Zombie Reptile Seek";
         }
-        else if (pick == 2)
+        else if (pick == EnemyTypes.BasicBrute)
         {
             enemyname = "Zombie Brute Seek";
         }
-        else if (pick == 3)
+        else if (pick == EnemyTypes.BasicFireZombie)
         {
             enemyname = "Zombie AC Fire Seek";
         }
-        else if (pick == 4)
+        else if (pick == EnemyTypes.BasicFireReptile)
         {
             enemyname = "Zombie Reptile Fire Seek";
         }
-        else if (pick == 5)
+        else if (pick == EnemyTypes.BasicFireBrute)
         {
             enemyname = "Zombie Brute Fire Seek";
         }
-        else if (pick == 6) // zombie2
+        else if (pick == EnemyTypes.BasicZombie2)
         {
             enemyname = "Zombie AA Seek";
         }
-        else if (pick == 7)
+        else if (pick == EnemyTypes.BasicFireZombie2)
         {
             enemyname = "Zombie AA Fire Seek";
         }
-        else if (pick == 8) // zombie3
+        else if (pick == EnemyTypes.BasicZombie3)
         {
             enemyname = "Zombie AD Seek";
         }
-        else if (pick == 9)
+        else if (pick == EnemyTypes.BasicFireZombie3)
         {
 
             enemyname = "Zombie AD Fire Seek";
         }
-        else if (pick == 10) // enforcer
+        else if (pick == EnemyTypes.BasicEnforcer)
         {
             enemyname = "Zombie Enforcer Seek";
         }
-        else if (pick == 11)
+        else if (pick == EnemyTypes.BasicFireEnforcer)
         {
             enemyname = "Zombie Enforcer Fire Seek";
         }
@@ -376,7 +375,7 @@ public class OnslaughtGameManager : MonoBehaviour
                     }
                     spawnPointIndex++;
 
-                    if (spawnPointIndex >= enemySpawnPoints.Count())
+                    if (spawnPointIndex >= enemySpawnPoints.Length)
                     {
                         spawnPointIndex = 0;
                     }
@@ -388,7 +387,7 @@ public class OnslaughtGameManager : MonoBehaviour
 
                 spawnPointIndex++;
 
-                if (spawnPointIndex >= enemySpawnPoints.Count())
+                if (spawnPointIndex >= enemySpawnPoints.Length)
                 {
                     spawnPointIndex = 0;
                 }
@@ -402,7 +401,7 @@ public class OnslaughtGameManager : MonoBehaviour
 
             spawnPointIndex++;
 
-            if (spawnPointIndex >= enemySpawnPoints.Count())
+            if (spawnPointIndex >= enemySpawnPoints.Length)
             {
                 spawnPointIndex = 0;
             }
@@ -419,19 +418,19 @@ public class OnslaughtGameManager : MonoBehaviour
         var o = Instantiate(Resources.Load(enemyname, typeof(GameObject)), spawnPos, Quaternion.identity) as GameObject;
 
 
-        if(intensityType == 1)
+        if(intensityType == OnslaughtIntensity.Medium)
         {
-            Vector3 cc = o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration;
+            Vector3 motorAcceleration = o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration;
             // Medium adds 30% to motor acceleration and high adds 60%. For example, (1, 0, 2)
             // becomes (1.3, 0, 2.6) or (1.6, 0, 3.2).
-            cc = cc + (cc * 0.30f);
-            o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration = cc;
+            motorAcceleration = motorAcceleration + (motorAcceleration * 0.30f);
+            o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration = motorAcceleration;
         }
-        else if (intensityType == 2)
+        else if (intensityType == OnslaughtIntensity.High)
         {
-            Vector3 cc = o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration;
-            cc = cc + (cc * 0.60f);
-            o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration = cc;
+            Vector3 motorAcceleration = o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration;
+            motorAcceleration = motorAcceleration + (motorAcceleration * 0.60f);
+            o.GetComponent<UltimateCharacterLocomotion>().MotorAcceleration = motorAcceleration;
         }
 
         // The enemy is counted only once it has actually been placed.
