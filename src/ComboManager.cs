@@ -131,7 +131,7 @@ public class ComboManager : MonoBehaviour {
         // Steam stat only counts when Steam is initialized.
         if (SteamManager.Initialized) {
             if (steamStats != null) {
-                steamStats.IncrementStat(11, 1, true);
+                steamStats.IncrementStat(SteamStatsAndAchievements.Stat.PUZZLES_SOLVED, 1, true);
             }
         }
         CloseMenu();

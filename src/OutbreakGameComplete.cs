@@ -10,7 +10,7 @@ public class OutbreakGameComplete : MonoBehaviour
         SteamStatsAndAchievements stats = FindObjectOfType<SteamStatsAndAchievements>();
         if(SteamManager.Initialized && stats != null)
         {
-            stats.IncrementStat(1,1,true); //Outbreak win counter
+            stats.IncrementStat(Stats.STAT_SCENARIOS_CLEARED,1,true); //Outbreak win counter
         }
     }
 }

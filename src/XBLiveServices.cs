@@ -217,61 +217,61 @@ public class XBLiveServices : MonoBehaviour
 
         switch (id)
         {
-            case (int)(StatType.STAT_TOTAL_KILLS):
+            case StatType.STAT_TOTAL_KILLS:
                 value = m_nAllKills;
                 break;
-            case (int)(StatType.STAT_SCENARIOS_CLEARED):
+            case StatType.STAT_SCENARIOS_CLEARED:
                 value = m_nScenariosCleared;
                 break;
-            case (int)(StatType.STAT_SCENARIOS_FAILED):
+            case StatType.STAT_SCENARIOS_FAILED:
                 value = m_nScenariosFailed;
                 break;
-            case (int)(StatType.STAT_TOTAL_ZOMBIE_KILLS):
+            case StatType.STAT_TOTAL_ZOMBIE_KILLS:
                 value = m_nZombieKills;
                 break;
-            case (int)(StatType.STAT_TOTAL_BRUTE_KILLS):
+            case StatType.STAT_TOTAL_BRUTE_KILLS:
                 value = m_nBruteKills;
                 break;
-            case (int)(StatType.STAT_TOTAL_SHOTS_FIRED):
+            case StatType.STAT_TOTAL_SHOTS_FIRED:
                 value = m_nTotalFire;
                 break;
-            case (int)(StatType.STAT_TOTAL_SHOTS_HIT):
+            case StatType.STAT_TOTAL_SHOTS_HIT:
                 value = m_nTotalFireHit;
                 break;
-            case (int)(StatType.STAT_TOTAL_SHOTS_MISSED):
+            case StatType.STAT_TOTAL_SHOTS_MISSED:
                 value = m_nTotalFireMiss;
                 break;
-            case (int)(StatType.STAT_TOTAL_HEAL_USED):
+            case StatType.STAT_TOTAL_HEAL_USED:
                 value = m_nHealUsed;
                 break;
-            case (int)(StatType.STAT_TOTAL_PUZZLE_USED):
+            case StatType.STAT_TOTAL_PUZZLE_USED:
                 value = m_nPuzzleUsed;
                 break;
-            case (int)(StatType.STAT_TOTAL_DEATHS):
+            case StatType.STAT_TOTAL_DEATHS:
                 value = m_nTotalDeaths;
                 break;
-            case (int)(StatType.STAT_TUTORIAL_CLEARS):
+            case StatType.STAT_TUTORIAL_CLEARS:
                 value = m_nTutorialClear;
                 break;
-            case (int)(StatType.STAT_OUTBREAK_CLEARS):
+            case StatType.STAT_OUTBREAK_CLEARS:
                 value = m_nOutbreakClear;
                 break;
-            case (int)(StatType.STAT_NORMAL_CLEARS):
+            case StatType.STAT_NORMAL_CLEARS:
                 value = m_nNormalClears;
                 break;
-            case (int)(StatType.STAT_HARD_CLEARS):
+            case StatType.STAT_HARD_CLEARS:
                 value = m_nHardClears;
                 break;
-            case (int)(StatType.STAT_NIGHTMARE_CLEARS):
+            case StatType.STAT_NIGHTMARE_CLEARS:
                 value = m_nNightmareClears;
                 break;
-            case (int)(StatType.STAT_BIOHAZARD_CLEARS):
+            case StatType.STAT_BIOHAZARD_CLEARS:
                 value = m_nBiohazardClears;
                 break;
-            case (int)(StatType.STAT_TOTAL_CRITICAL):
+            case StatType.STAT_TOTAL_CRITICAL:
                 value = m_nTotalCritical;
                 break;
-            case (int)(StatType.STAT_ONSLAUGHT_MAX_WAVE):
+            case StatType.STAT_ONSLAUGHT_MAX_WAVE:
                 value = m_nMaxWave;
                 break;
         }
