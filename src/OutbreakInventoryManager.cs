@@ -1212,7 +1212,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
             }
         }
 
-        int maxSizeForShell = ii.IdToMaxCapacity(type);
+        int maxCapacity = ii.IdToMaxCapacity(type);
 
         for (int i = 0; i < inventorySize; i++)
         {
@@ -1220,7 +1220,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
             {
                 return true;
             }
-            if (inventorySlots[i].type == type && inventorySlots[i].capacity < maxSizeForShell)
+            if (inventorySlots[i].type == type && inventorySlots[i].capacity < maxCapacity)
             {
                 return true;
             }
@@ -1249,7 +1249,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
             }
         }
 
-        int maxSizeForShell = ii.IdToMaxCapacity(type);
+        int maxCapacity = ii.IdToMaxCapacity(type);
 
         for (int i = 0; i < storageInventorySlots.Length; i++)
         {
@@ -1257,7 +1257,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
             {
                 return true;
             }
-            if (storageInventorySlots[i].type == type && storageInventorySlots[i].capacity < maxSizeForShell)
+            if (storageInventorySlots[i].type == type && storageInventorySlots[i].capacity < maxCapacity)
             {
                 return true;
             }
@@ -1278,7 +1278,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
             return false;
         }
         bool finishedDistributingItemToInventory = false;
-        int maxSizeForShell = ii.IdToMaxCapacity(type);
+        int maxCapacity = ii.IdToMaxCapacity(type);
         int remainingCapacity = capacity;
         amountNotDistributed = capacity;
 
@@ -1294,7 +1294,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
                     index = i;
                     break;
                 }
-                if (inventorySlots[i].type == type && inventorySlots[i].capacity < maxSizeForShell)
+                if (inventorySlots[i].type == type && inventorySlots[i].capacity < maxCapacity)
                 {
                     index = i;
                     break;
@@ -1307,7 +1307,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
 
             // sizeRemaining is how much more this slot can hold. Example: a limit of 15 with 12
             // already stored leaves room for 3.
-            int sizeRemaining = maxSizeForShell - inventorySlots[index].capacity;
+            int sizeRemaining = maxCapacity - inventorySlots[index].capacity;
             if (remainingCapacity <= sizeRemaining)
             {
                 amountNotDistributed -= remainingCapacity;
@@ -1347,7 +1347,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
             return false;
         }
         bool finishedDistributingItemToInventory = false;
-        int maxSizeForShell = ii.IdToMaxCapacity(type);
+        int maxCapacity = ii.IdToMaxCapacity(type);
         int remainingCapacity = capacity;
         amountNotDistributed = capacity;
 
@@ -1361,7 +1361,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
                     index = i;
                     break;
                 }
-                if (storageInventorySlots[i].type == type && storageInventorySlots[i].capacity < maxSizeForShell)
+                if (storageInventorySlots[i].type == type && storageInventorySlots[i].capacity < maxCapacity)
                 {
                     index = i;
                     break;
@@ -1372,7 +1372,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
                 return false;
             }
 
-            int sizeRemaining = maxSizeForShell - storageInventorySlots[index].capacity;
+            int sizeRemaining = maxCapacity - storageInventorySlots[index].capacity;
             if (remainingCapacity <= sizeRemaining)
             {
                 amountNotDistributed -= remainingCapacity;

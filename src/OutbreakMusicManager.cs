@@ -60,7 +60,7 @@ public class OutbreakMusicManager : MonoBehaviour
     /// </summary>
     IEnumerator ProcessTrackChange(int track)
     {
-        float timeScale = 0.3f;
+        float fadeSpeed = 0.3f;
         switchingTracks = true;
         // currentTrack names the track being switched to from the start of the fade, so asking for
         // the old track during the fade-out switches back to it.
@@ -70,7 +70,7 @@ public class OutbreakMusicManager : MonoBehaviour
         // limit.
         while (audioSource.volume > 0)
         {
-            audioSource.volume -= timeScale * Time.deltaTime;
+            audioSource.volume -= fadeSpeed * Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
 
@@ -82,7 +82,7 @@ public class OutbreakMusicManager : MonoBehaviour
 
         while (audioSource.volume < 1)
         {
-            audioSource.volume += timeScale * Time.deltaTime;
+            audioSource.volume += fadeSpeed * Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
 

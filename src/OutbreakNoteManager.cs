@@ -374,13 +374,13 @@ public class OutbreakNoteManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        bool justOpened = false;
+        bool silentClose = false;
 
         // If the menu is no longer open, the close sound and unpause are skipped, so the game is
         // not unpaused twice.
         if (!isOpen)
         {
-            justOpened = true;
+            silentClose = true;
         }
 
         visibilityObj.SetActive(false);
@@ -393,12 +393,12 @@ public class OutbreakNoteManager : MonoBehaviour
         currentNote = 0;
         currentPage = 0;
 
-        if (!justOpened)
+        if (!silentClose)
         {
             audioSource.Play();
         }
 
-        if (!justOpened)
+        if (!silentClose)
         {
             outbreakUIManager.UnPauseGame();
         }

@@ -96,7 +96,6 @@ public class OutbreakUIManager : MonoBehaviour
 					{
 						ingameMenuManager.CloseMenu ();
 						noteSelectorManager.CloseMenu();
-						noteSelectorManager.CloseMenu();
 						noteManager.CloseMenu ();
 						inventoryManager.CloseMenu ();
 						pickupManager.CloseMenu();
@@ -177,19 +176,19 @@ public class OutbreakUIManager : MonoBehaviour
         }
         else
         {
-            OutbreakGameStateManager a = FindObjectOfType<OutbreakGameStateManager>();
+            OutbreakGameStateManager gsm = FindObjectOfType<OutbreakGameStateManager>();
 
-            if(a != null)
+            if(gsm != null)
             {
                 // Without an existing, loadable save, Retry does nothing and the current scene
                 // stays.
-                if (!a.DoesSaveGameExist())
+                if (!gsm.DoesSaveGameExist())
                     return;
 
-                if (!a.LoadGamePermenant())
+                if (!gsm.LoadGamePermenant())
                     return; //something went wrong
 
-                uiFader.LoadLevel(a.gsm.spawnScene, false);
+                uiFader.LoadLevel(gsm.gsm.spawnScene, false);
             }
         }
 	}
@@ -205,7 +204,7 @@ public class OutbreakUIManager : MonoBehaviour
 		} else {
 			isPaused = true;
 
-			BehaviorTree[] myBehaviorTrees = FindObjectsOfType ((typeof(BehaviorTree))) as BehaviorTree[];
+			BehaviorTree[] myBehaviorTrees = FindObjectsOfType<BehaviorTree>();
 
 			if (myBehaviorTrees == null) {
 				return;
@@ -248,7 +247,7 @@ public class OutbreakUIManager : MonoBehaviour
 		if (!isPaused) {
 			return;
 		} else {
-			BehaviorTree[] myBehaviorTrees = FindObjectsOfType ((typeof(BehaviorTree))) as BehaviorTree[];
+			BehaviorTree[] myBehaviorTrees = FindObjectsOfType<BehaviorTree>();
 
 			if (myBehaviorTrees == null) {
 				return;

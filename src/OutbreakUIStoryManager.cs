@@ -122,11 +122,11 @@ public class OutbreakUIStoryManager : MonoBehaviour
             OutbreakGameStateManager gsm = FindObjectOfType<OutbreakGameStateManager>();
 
             // Clear time is wall-clock time from timeAtStart to now, so paused time counts too.
-            TimeSpan tempLength = DateTime.Now - gsm.gsm.timeAtStart;
+            TimeSpan gameTime = DateTime.Now - gsm.gsm.timeAtStart;
 
             // Only the hours, minutes and seconds parts are shown, without padding, e.g. 0:25:07
             // becomes "0h 25m 7s". Whole days are dropped.
-            string displayTime = tempLength.ToString("h'h 'm'm 's's'");
+            string displayTime = gameTime.ToString("h'h 'm'm 's's'");
 
             string rank = "F";
 
@@ -134,30 +134,30 @@ public class OutbreakUIStoryManager : MonoBehaviour
             // under 36 is B, under 38 is C, and anything else is F. For example, 29.5 gives S.
             // Only S ranks set KnifeUnlocked, and nothing here clears it, so a later slower run
             // keeps the unlock.
-            if (tempLength.TotalMinutes < 23.0f)
+            if (gameTime.TotalMinutes < 23.0f)
             {
                 rank = "S++";
                 PlayerPrefs.SetInt("KnifeUnlocked", 1);
             }
-            else if (tempLength.TotalMinutes < 26.0f)
+            else if (gameTime.TotalMinutes < 26.0f)
             {
                 rank = "S+";
                 PlayerPrefs.SetInt("KnifeUnlocked", 1);
             }
-            else if (tempLength.TotalMinutes < 30.0f)
+            else if (gameTime.TotalMinutes < 30.0f)
             {
                 rank = "S";
                 PlayerPrefs.SetInt("KnifeUnlocked", 1);
             }
-            else if (tempLength.TotalMinutes < 33.0f)
+            else if (gameTime.TotalMinutes < 33.0f)
             {
                 rank = "A";
             }
-            else if (tempLength.TotalMinutes < 36.0f)
+            else if (gameTime.TotalMinutes < 36.0f)
             {
                 rank = "B";
             }
-            else if (tempLength.TotalMinutes < 38.0f)
+            else if (gameTime.TotalMinutes < 38.0f)
             {
                 rank = "C";
             }

@@ -13,7 +13,6 @@ public class ScaleCanvas : MonoBehaviour
 	private void Awake()
 	{
 		GameObject go = GameObject.Find( "Main Camera" );
-		if(go == null)	go = GameObject.Find("Main Camera");
 		mainCamera = go.GetComponent< Camera>();
 
 		HandleCanvasScalers();
@@ -33,9 +32,9 @@ public class ScaleCanvas : MonoBehaviour
 		mainCamera = go.GetComponent< Camera>();
 		
 		///Only run this when the aspect changes
-		float width = (float)mainCamera.aspect;
+		float aspect = mainCamera.aspect;
 
-		if(oldAspect == width)	return;
+		if(oldAspect == aspect)	return;
 	
 		// FindObjectsOfTypeAll also returns inactive objects, so hidden menus get scaled too.
 		var array = Resources.FindObjectsOfTypeAll( typeof( CanvasScaler));
@@ -49,23 +48,23 @@ public class ScaleCanvas : MonoBehaviour
 
 			// A 21:9 screen (about 2.33) gets 1600x900, and a 16:9 screen (about 1.78) gets
 			// 1280x720.
-			if(width >= 3.8f)
+			if(aspect >= 3.8f)
 			{
 				cvs.referenceResolution	= new Vector2( 3840f, 2160);
 			}
-			else if(width >= 2.9f)
+			else if(aspect >= 2.9f)
 			{
 				cvs.referenceResolution	= new Vector2( 2560f, 1440);
 			}
-			else if(width >= 2.4f)
+			else if(aspect >= 2.4f)
 			{
 				cvs.referenceResolution	= new Vector2( 1920f , 1080);
 			}
-			else if(width >= 1.85f)
+			else if(aspect >= 1.85f)
 			{
 				cvs.referenceResolution = new Vector2( 1600f , 900);
 			}
-			else if( width < 1.2f)
+			else if( aspect < 1.2f)
 			{
 				cvs.referenceResolution = new Vector2( 1280f, 720);
 			}
@@ -75,6 +74,6 @@ public class ScaleCanvas : MonoBehaviour
 			}
 		}
 	
-		oldAspect = width;
+		oldAspect = aspect;
 	}
 }

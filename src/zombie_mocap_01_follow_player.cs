@@ -10,13 +10,13 @@ public class zombie_mocap_01_follow_player : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 vel = Player.transform.position;
+        Vector3 position = Player.transform.position;
 
-        Debug.Log( vel.x );
+        Debug.Log( position.x );
         
-        vel.y = cameraHeight;
-        vel.x = cameraDistance + vel.x;
-        transform.position = vel;
+        position.y = cameraHeight;
+        position.x = cameraDistance + position.x;
+        transform.position = position;
 
     }
 }
