@@ -76,7 +76,6 @@ public class OutbreakFlashlight : MonoBehaviour
         Color toColor = Color.green;
         while (true)
         {
-            float health = inventoryManager.playerHealth.HealthValue;
             // Poison outranks health: purple shows whatever the health value.
             if (inventoryManager.outbreakPlayer.isPoisoned)
             {

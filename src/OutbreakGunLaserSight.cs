@@ -214,8 +214,6 @@ public class OutbreakGunLaserSight : MonoBehaviour {
 
         while (true)
         {
-            float health = inventoryManager.playerHealth.HealthValue;
-
             if(inventoryManager.outbreakPlayer.isPoisoned == true)
             {
                 toColor = new Color(0.5f, 0f, 0.5f, 0.1f);

@@ -65,8 +65,7 @@ namespace Assets
                 binForm.Binder = new SaveGameBinder();
                 memStream.Write(arrBytes, 0, arrBytes.Length);
                 memStream.Seek(0, SeekOrigin.Begin);
-                var obj = binForm.Deserialize(memStream);
-                return obj;
+                return binForm.Deserialize(memStream);
             }
         }
 

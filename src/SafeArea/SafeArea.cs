@@ -156,8 +156,8 @@ namespace SafeArea
 			// Convenience definition for our current safe area
 			SafeAreaDefinition _definition = m_SafeArea;
 
-            float _width		= (float)Screen.width;
-            float _height		= (float)Screen.height;
+            float _width		= Screen.width;
+            float _height		= Screen.height;
 
             // If we're using the 'native' calculation then ignore the current screen resolution
             if (!_definition.Percentile)

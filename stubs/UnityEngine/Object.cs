@@ -77,11 +77,6 @@ namespace UnityEngine
             return Host.FindAll(typeof(T), false).Cast<T>().ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Host.TypedArray(type, Host.FindAll(type, false));
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Host.Instantiate((GameObject)original, position, rotation);
