@@ -671,7 +671,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
         }
         // Any other selected object must have a name that parses as an integer. A non-numeric name,
         // such as a button's, is nothing valid and gives -1.
-        if (!System.Int32.TryParse(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name, out int slot)) {
+        if (!System.Int32.TryParse(selected.name, out int slot)) {
             slot = -1;
         }
         if (slot >= 0 && slot <=15) {
@@ -783,7 +783,7 @@ public class OutbreakInventoryManager : MonoBehaviour {
         int capacity = inventorySlots[currentSlot].capacity;
 
         if (isStorageMode) {
-            // use item in stroage box
+            // use item in storage box
             if (type == -1) {
                 EventSystem.current.SetSelectedGameObject(inventorySlots[currentSlot].gameObject);
                 currentSlot = -1;

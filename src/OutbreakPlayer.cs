@@ -379,7 +379,7 @@ public class OutbreakPlayer : MonoBehaviour
         if(other.gameObject.tag == "Inspectable")
         {
             OutbreakInspectable inspectableObj = other.gameObject.GetComponent<OutbreakInspectable>();
-            if ((inspectableObj != null))
+            if (inspectableObj != null)
             {
                 if (inspectableObj.onEntry)
                 {

@@ -473,11 +473,9 @@ public class OutbreakTitleScreen : MonoBehaviour
             {
                 currentResolution = 0;
             }
+            if (resolutions[currentResolution].width != prevWidth || resolutions[currentResolution].height != prevHeight)
             {
-                if (resolutions[currentResolution].width != prevWidth || resolutions[currentResolution].height != prevHeight)
-                {
-                    break;
-                }
+                break;
             }
 
             if (currentResolution == startResolution)
